@@ -1,6 +1,6 @@
 // Stand-in for Unity's engine, which cannot run here: the objects, components and frame loop that
-// the game's scripts use, and Engine, the plain way for the host (the example and the tests) to run
-// frames and deliver input. It lets the scripts run; it is not an engine.
+// the game's scripts use, and Engine, for the host (the example, the tests) to run frames and give
+// input. It lets the scripts run; it is not an engine.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,10 +15,8 @@ namespace UnityEngine
 		internal bool destroyed;
 
 		internal Object Copy() { return (Object)MemberwiseClone(); }
-
 		public static implicit operator bool(Object o) { return o != null && !o.destroyed; }
 
-		/// <summary>Clones the object with its components and children, as a root object.</summary>
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			GameObject go = original is Component c ? c.gameObject : (GameObject)original;
@@ -30,13 +28,13 @@ namespace UnityEngine
 		}
 
 		public static void Destroy(Object obj) { Destroy(obj, 0); }
-		public static void Destroy(Object obj, float t) { Engine.destroys.Add(new KeyValuePair<Object, double>(obj, Engine.now + t)); }
+		public static void Destroy(Object obj, float t) { Engine.destroys.Add((obj, Engine.now + t)); }
 		public static void DestroyImmediate(Object obj) { Engine.Remove(obj); }
 	}
 
 	public sealed class GameObject : Object
 	{
-		public bool activeSelf = true;
+		public bool active = true;
 		public string tag = "Untagged";
 		public HideFlags hideFlags;
 		public Transform transform;
@@ -51,9 +49,11 @@ namespace UnityEngine
 			Engine.objects.Add(this);
 		}
 
-		public bool active { get { return activeSelf; } set { activeSelf = value; } }
 		/// <summary>Runs and shows: not destroyed, not a prefab, active with all its parents.</summary>
-		public bool activeInHierarchy { get { return !destroyed && activeSelf && (transform.parent == null ? !template : transform.parent.gameObject.activeInHierarchy); } }
+		public bool activeInHierarchy
+		{
+			get { return !destroyed && active && (transform.parent == null ? !template : transform.parent.gameObject.activeInHierarchy); }
+		}
 		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 
 		public Component AddComponent(Type t)
@@ -69,11 +69,10 @@ namespace UnityEngine
 
 		internal GameObject Clone(Transform parent)
 		{
-			GameObject g = new GameObject(name) { tag = tag, activeSelf = activeSelf, hideFlags = hideFlags };
+			GameObject g = new GameObject(name) { tag = tag, active = active };
 			g.transform.parent = parent;
 			g.transform.localPosition = transform.localPosition;
 			g.transform.localRotation = transform.localRotation;
-			g.transform.localScale = transform.localScale;
 			foreach (Component c in components.Where(c => !(c is Transform)))
 			{
 				Component k = (Component)c.Copy();
@@ -89,7 +88,7 @@ namespace UnityEngine
 	{
 		public GameObject gameObject;
 		public Transform transform { get { return gameObject.transform; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+		public string tag { get { return gameObject.tag; } }
 		public bool active { get { return gameObject.active; } set { gameObject.active = value; } }
 		public Rigidbody rigidbody { get { return gameObject.GetComponent<Rigidbody>(); } }
 		public AudioSource audio { get { return gameObject.GetComponent<AudioSource>(); } }
@@ -129,14 +128,14 @@ namespace UnityEngine
 		public Transform parent
 		{
 			get { return up; }
-			set { if (up != null) up.children.Remove(this); up = value; if (up != null) up.children.Add(this); }
+			set { up?.children.Remove(this); up = value; up?.children.Add(this); }
 		}
 		public Vector3 position
 		{
 			get { return up == null ? localPosition : up.position + localPosition; }
 			set { localPosition = up == null ? value : value - up.position; }
 		}
-		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
+		public Quaternion rotation { get { return localRotation; } }
 		public Transform root { get { return up == null ? this : up.root; } }
 		public Transform Find(string n) { return children.Find(c => c.gameObject.name == n); }
 	}
@@ -145,66 +144,59 @@ namespace UnityEngine
 	public static class Engine
 	{
 		public static List<GameObject> objects = new List<GameObject>();
-		/// <summary>Builds the scene of that name; Application.LoadLevel calls it at the end of the frame.</summary>
+		/// <summary>Builds a scene by name, for Application.LoadLevel at the end of the frame.</summary>
 		public static Action<string> loadScene;
 		public static KeyCode keyDown;
 		public static bool quit;
 		public static string openedUrl;
 		internal static string levelToLoad;
 		internal static double now, fixedNow, real;
-		internal static List<KeyValuePair<Object, double>> destroys = new List<KeyValuePair<Object, double>>();
+		internal static List<(Object what, double when)> destroys = new List<(Object, double)>();
 		static List<Routine> routines = new List<Routine>();
 		static int frame;
 
 		class Routine { public MonoBehaviour owner; public IEnumerator body; public int frame; public double until; }
 
-		/// <summary>Clears every object and all engine state, as a fresh start of the game.</summary>
+		/// <summary>A fresh start: no objects, time 0.</summary>
 		public static void Reset()
 		{
 			objects.Clear(); destroys.Clear(); routines.Clear(); GUI.labels.Clear();
-			now = fixedNow = real = 0; frame = 0;
+			now = fixedNow = real = frame = 0;
 			Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0; Time.timeScale = 1;
 			keyDown = KeyCode.None; quit = false; openedUrl = levelToLoad = null;
 			Input.acceleration = new Vector3(0, 0, 0); AudioListener.volume = 1;
 		}
 
-		/// <summary>Marks an object and its children as a prefab: a template that does not run.</summary>
+		/// <summary>Makes an object and its children a prefab, which does not run.</summary>
 		public static void Template(GameObject go) { go.template = true; }
 
-		/// <summary>One frame that took these real seconds: Awake, Start, FixedUpdate every 0.02 s
-		/// of game time, Update, coroutines, OnGUI, then the destroys that are due and a scene load.</summary>
+		/// <summary>A frame of these real seconds: Awake, Start, FixedUpdate every 0.02 s of game time,
+		/// Update, coroutines, OnGUI, the destroys due, a scene load.</summary>
 		public static void Frame(float seconds)
 		{
 			frame++;
-			real += seconds;
-			Time.realtimeSinceStartup = (float)real;
+			Time.realtimeSinceStartup = (float)(real += seconds);
 			Time.deltaTime = seconds * Time.timeScale;
-			now += Time.deltaTime;
-			Time.time = (float)now;
+			Time.time = (float)(now += Time.deltaTime);
 			foreach (MonoBehaviour b in Running()) if (!b.awoken) { b.awoken = true; Call(b, "Awake"); }
 			foreach (MonoBehaviour b in Running()) if (b.enabled && !b.started) { b.started = true; Call(b, "Start"); }
-			while (fixedNow + 0.02 <= now + 1e-9)
+			for (; fixedNow + 0.02 <= now + 1e-9; Time.time = (float)now)
 			{
-				fixedNow += 0.02;
-				Time.time = (float)fixedNow;
+				Time.time = (float)(fixedNow += 0.02);
 				Each("FixedUpdate");
 			}
-			Time.time = (float)now;
 			Each("Update");
 			foreach (Routine r in routines.ToArray())
 				if (!r.owner || !r.owner.gameObject.activeInHierarchy) routines.Remove(r);
 				else if (r.frame < frame && now >= r.until - 1e-9 && !Advance(r)) routines.Remove(r);
 			GUI.labels.Clear();
 			Each("OnGUI");
-			foreach (var d in destroys.ToArray()) if (now >= d.Value - 1e-9) { destroys.Remove(d); Remove(d.Key); }
+			foreach (var d in destroys.ToArray()) if (now >= d.when - 1e-9) { destroys.Remove(d); Remove(d.what); }
 			keyDown = KeyCode.None;
-			if (levelToLoad != null)
-			{
-				string level = levelToLoad;
-				levelToLoad = null;
-				foreach (GameObject g in objects.ToArray()) Remove(g);
-				loadScene(level);
-			}
+			if (levelToLoad == null) return;
+			foreach (GameObject g in objects.ToArray()) Remove(g);
+			loadScene(levelToLoad);
+			levelToLoad = null;
 		}
 
 		static List<MonoBehaviour> Running()
@@ -217,21 +209,20 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in Running()) if (b.started && b.enabled && b.gameObject.activeInHierarchy) Call(b, method);
 		}
 
-		/// <summary>SendMessage: calls the method on every script of an active object, as input does too
-		/// (OnMouseDown, OnMouseUp, OnTriggerEnter).</summary>
+		/// <summary>SendMessage, and input (OnMouseDown, OnMouseUp, OnTriggerEnter): the method of every
+		/// script on an active object.</summary>
 		public static void Send(GameObject go, string method, params object[] args)
 		{
 			if (go.activeInHierarchy) foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToList()) Call(b, method, args);
 		}
 
-		/// <summary>Calls a script's method, private ones too; one that returns IEnumerator runs as a coroutine.</summary>
+		/// <summary>Private methods too; one that returns IEnumerator runs as a coroutine.</summary>
 		internal static void Call(Component c, string method, params object[] args)
 		{
 			MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
 				.Where(x => x.Name == method && x.GetParameters().Length <= args.Length)
 				.OrderByDescending(x => x.GetParameters().Length).FirstOrDefault();
-			if (m == null) return;
-			object r = m.Invoke(c, BindingFlags.DoNotWrapExceptions, null, args.Take(m.GetParameters().Length).ToArray(), null);
+			object r = m?.Invoke(c, BindingFlags.DoNotWrapExceptions, null, args.Take(m.GetParameters().Length).ToArray(), null);
 			if (r is IEnumerator e) StartCoroutine((MonoBehaviour)c, e);
 		}
 
@@ -241,8 +232,7 @@ namespace UnityEngine
 			if (Advance(r)) routines.Add(r);
 		}
 
-		/// <summary>Runs a coroutine to its next yield: null or a number waits a frame, WaitForSeconds
-		/// waits game time.</summary>
+		/// <summary>To the next yield: null or a number waits a frame, WaitForSeconds game time.</summary>
 		static bool Advance(Routine r)
 		{
 			if (!r.body.MoveNext()) return false;

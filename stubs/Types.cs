@@ -21,7 +21,6 @@ namespace UnityEngine
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 		public static Vector3 operator *(Vector3 a, float k) { return new Vector3(a.x * k, a.y * k, a.z * k); }
-		public static Vector3 operator *(float k, Vector3 a) { return a * k; }
 	}
 
 	/// <summary>Keeps its Euler angles (0 to 360) as they are: nothing here composes rotations.</summary>
@@ -46,8 +45,7 @@ namespace UnityEngine
 
 	public struct Rect
 	{
-		public float x, y, width, height;
-		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+		public Rect(float x, float y, float width, float height) { }
 	}
 
 	public enum TextAnchor { UpperLeft }
@@ -94,34 +92,18 @@ namespace UnityEngine
 		public static void Quit() { Engine.quit = true; }
 	}
 
-	/// <summary>Kept in memory; the host saves them to a plain file, a line a key, and loads them back.</summary>
+	/// <summary>Kept in memory; the host saves them to a plain file, a line "key=value" each.</summary>
 	public static class PlayerPrefs
 	{
-		static Dictionary<string, int> ints = new Dictionary<string, int>();
-		static Dictionary<string, string> strings = new Dictionary<string, string>();
+		static Dictionary<string, string> keys = new Dictionary<string, string>();
 
-		public static int GetInt(string key) { return ints.TryGetValue(key, out int v) ? v : 0; }
-		public static void SetInt(string key, int value) { ints[key] = value; }
-		public static string GetString(string key) { return strings.TryGetValue(key, out string v) ? v : ""; }
-		public static void SetString(string key, string value) { strings[key] = value; }
-		public static void DeleteAll() { ints.Clear(); strings.Clear(); }
-
-		public static void Save(string path)
-		{
-			File.WriteAllLines(path, ints.Select(p => "int " + p.Key + "=" + p.Value).Concat(strings.Select(p => "string " + p.Key + "=" + p.Value)));
-		}
-
-		public static void Load(string path)
-		{
-			DeleteAll();
-			foreach (string line in File.ReadAllLines(path))
-			{
-				int space = line.IndexOf(' '), equals = line.IndexOf('=');
-				if (space < 0 || equals < space) continue;
-				string key = line.Substring(space + 1, equals - space - 1), value = line.Substring(equals + 1);
-				if (line.StartsWith("int ")) SetInt(key, int.Parse(value)); else SetString(key, value);
-			}
-		}
+		public static int GetInt(string key) { return int.TryParse(GetString(key), out int v) ? v : 0; }
+		public static void SetInt(string key, int value) { keys[key] = "" + value; }
+		public static string GetString(string key) { return keys.TryGetValue(key, out string v) ? v : ""; }
+		public static void SetString(string key, string value) { keys[key] = value; }
+		public static void DeleteAll() { keys.Clear(); }
+		public static void Save(string path) { File.WriteAllLines(path, keys.Select(k => k.Key + "=" + k.Value)); }
+		public static void Load(string path) { keys = File.ReadAllLines(path).Select(l => l.Split('=', 2)).Where(k => k.Length == 2).ToDictionary(k => k[0], k => k[1]); }
 	}
 
 	public static class Physics
@@ -154,8 +136,15 @@ namespace UnityEngine
 	}
 
 	public class GUIStyleState { public Color textColor; }
-
 	public class Collider : Component { }
+	public class Camera : Behaviour { }
+	public class AudioClip : Object { }
+	public class AudioListener : Behaviour { public static float volume = 1; }
+	public class Texture : Object { }
+	public class Texture2D : Texture { }
+	public class Renderer : Component { public Material material = new Material(); }
+	public class TextMesh : Component { public string text = ""; }
+	public class GUITexture : Behaviour { public Texture texture; }
 
 	/// <summary>No simulation: a push only changes the velocity.</summary>
 	public class Rigidbody : Component
@@ -175,20 +164,11 @@ namespace UnityEngine
 		}
 	}
 
-	public class Camera : Behaviour { }
-
 	/// <summary>There is no sound output here: Play plays nothing.</summary>
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
 		public void Play() { }
-	}
-
-	public class AudioClip : Object { }
-
-	public class AudioListener : Behaviour
-	{
-		public static float volume = 1;
 	}
 
 	/// <summary>Plays its clip for a second; nothing is animated here.</summary>
@@ -199,11 +179,6 @@ namespace UnityEngine
 		public void Play() { end = Engine.now + 1; }
 	}
 
-	public class Renderer : Component
-	{
-		public Material material = new Material();
-	}
-
 	public class Material : Object
 	{
 		public Color color = new Color(1, 1, 1, 1);
@@ -211,23 +186,9 @@ namespace UnityEngine
 		public Vector2 mainTextureOffset;
 	}
 
-	public class Texture : Object { }
-	public class Texture2D : Texture { }
-
-	public class TextMesh : Component
-	{
-		public string text = "";
-	}
-
 	public class GUIText : Behaviour
 	{
 		public string text = "";
 		public Vector2 pixelOffset;
 		public int fontSize;
-	}
-
-	public class GUITexture : Behaviour
-	{
-		public Texture texture;
-	}
-}
+	}}
