@@ -9,6 +9,10 @@ public static class Escenas
 	public static principal juego;
 	public static GameObject tablero, caida, ranura, borde;
 	public static gui_align izquierda, derecha;
+	public static Billing tienda;
+	public static Ads anuncios;
+	/// <summary>False builds the game scene without the billing stand-in, as where a phone has no store.</summary>
+	public static bool conTienda = true;
 
 	/// <summary>A launch of the game: the loading scene first, as in the game's build.</summary>
 	public static void Iniciar()
@@ -31,6 +35,10 @@ public static class Escenas
 		GameObject camara = Objeto("Main Camera", tablero, typeof(Camera), typeof(AudioSource));
 		Transform mainc = camara.transform;
 		principal p = juego = camara.AddComponent<principal>();
+		p.latienda = new[] { "coins_100", "coins_500", "coins_1000", "coins_5000" };
+		tienda = conTienda ? camara.AddComponent<Billing>() : null;
+		if (tienda) tienda.productos = p.latienda;
+		anuncios = camara.AddComponent<Ads>();
 		p.son_mat = new Material();
 		p.sonidos = Clips(9);
 		p.brillo_azul = Prefab("Glow", typeof(Renderer)).transform;
@@ -64,14 +72,13 @@ public static class Escenas
 		pu.pauseTex = new Texture2D { name = "pause" };
 		pu.unpauseTex = new Texture2D { name = "play" };
 
-		GameObject tienda = Objeto("Shop", null);
-		p.shop = tienda.transform;
-		p.ui_error = Texto("Store text", tienda);
-		GameObject compras = Objeto("Buy buttons", tienda);
+		GameObject shop = Objeto("Shop", null);
+		p.shop = shop.transform;
+		p.ui_error = Texto("Store text", shop);
+		GameObject compras = Objeto("Buy buttons", shop);
 		p.ui_bottienda = compras.transform;
 		for (int i = 0; i < 4; i++) Boton("buy" + i, compras, mainc, "comprar", i);
-		Boton("home", tienda, mainc, "gohome");
-		p.latienda = new[] { "coins_100", "coins_500", "coins_1000", "coins_5000" };
+		Boton("home", shop, mainc, "gohome");
 
 		GameObject menu = Objeto("Prizes", null);
 		p.menu_prizes = menu.transform;

@@ -84,7 +84,7 @@ static class Program
 		Console.WriteLine($"== {Time.time:0.00}s  Coins {p.ui_monedas.text}  Level {p.ui_level.text}  {p.ui_score.text} (bar {p.ui_barra.localScale.z:0.00})  {p.ui_score2.text}");
 		Console.WriteLine($"Screen: {pantalla}  Store: \"{p.ui_error.text.Replace('\n', ' ')}\" buy buttons {(Ve(p.ui_bottienda) ? "shown" : "hidden")}"
 			+ (Ve(p.ui_taphere) ? "  [TAP HERE]" : "") + (Ve(p.rate) ? "  Rate us? [rate] [later]" : ""));
-		Console.WriteLine($"Sound {(AudioListener.volume == 1 ? "on" : "off")} (button alpha {p.son_mat.color.a})  {(Time.timeScale == 0 ? "Paused" : "Playing")}"
+		Console.WriteLine($"Sound {(AudioListener.volume == 1 ? "on" : "off")} (button alpha {p.son_mat.color.a})  {(Time.timeScale == 0 ? "Paused" : "Playing")}  Ads {(Escenas.anuncios.banner ? "on" : "off")}"
 			+ (Engine.openedUrl != null ? "  Opened " + Engine.openedUrl : ""));
 		Engine.openedUrl = null;
 		Vector3 e = Escenas.tablero.transform.localRotation.eulerAngles;

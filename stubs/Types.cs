@@ -103,7 +103,10 @@ namespace UnityEngine
 		public static void SetString(string key, string value) { keys[key] = value; }
 		public static void DeleteAll() { keys.Clear(); }
 		public static void Save(string path) { File.WriteAllLines(path, keys.Select(k => k.Key + "=" + k.Value)); }
-		public static void Load(string path) { keys = File.ReadAllLines(path).Select(l => l.Split('=', 2)).Where(k => k.Length == 2).ToDictionary(k => k[0], k => k[1]); }
+		public static void Load(string path)
+		{
+			foreach (string[] k in File.ReadAllLines(path).Select(l => l.Split('=', 2)).Where(k => k.Length == 2)) keys[k[0]] = k[1];
+		}
 	}
 
 	public static class Physics

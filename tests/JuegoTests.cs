@@ -7,7 +7,11 @@ using Xunit;
 /// <summary>One test a job of the game, through the example's scene building.</summary>
 public class JuegoTests
 {
-	public JuegoTests() { PlayerPrefs.DeleteAll(); }
+	public JuegoTests()
+	{
+		PlayerPrefs.DeleteAll();
+		Escenas.conTienda = true;
+	}
 
 	internal static principal P { get { return Escenas.juego; } }
 
@@ -176,6 +180,37 @@ public class JuegoTests
 		Assert.Equal(new[] { false, false, true }, new[] { P.ui_home, P.shop, P.menu_prizes }.Select(Ve));
 		Assert.Equal("1", P.fisicos_prizes[3].Find("q1").gameObject.GetComponent<TextMesh>().text);
 		Assert.Single(P.fisicos_prizes, f => f && Ve(f));
+	}
+
+	[Fact]
+	public void Store_answers_unpaid_a_paid_buy_gives_coins_and_removes_ads_no_store_says_so()
+	{
+		Lanzar();
+		foreach (string boton in new[] { "shop", "buy1", "home", "shop" })
+		{
+			Escenas.Tocar(boton);
+			Escenas.Correr(0.5f);
+			if (boton == "buy1") Assert.Equal("Purchase failed\nThe payment was not made", P.ui_error.text);
+		}
+		Assert.Equal("100", P.ui_monedas.text);
+		Assert.True(Ve(P.ui_bottienda));
+		Escenas.tienda.pagado = true;
+		Escenas.Tocar("buy1");
+		Escenas.Correr(0.1f);
+		Assert.Equal("600", P.ui_monedas.text);
+		Assert.False(Escenas.anuncios.banner);
+		Escenas.Correr(0.5f);
+		Assert.Equal("Thank You!!!", P.ui_error.text);
+		Escenas.Correr(1.8f);
+		Assert.True(Ve(P.ui_home));
+		Lanzar();
+		Assert.False(Escenas.anuncios.banner);
+		Escenas.conTienda = false;
+		Lanzar();
+		Escenas.Tocar("shop");
+		Escenas.Correr(0.5f);
+		Assert.Equal("The Store is not available\nCheck your internet connection", P.ui_error.text);
+		Assert.False(Ve(P.ui_bottienda));
 	}
 
 	[Fact]
