@@ -7,11 +7,7 @@ using Xunit;
 /// <summary>One test a job of the game, through the example's scene building.</summary>
 public class JuegoTests
 {
-	public JuegoTests()
-	{
-		PlayerPrefs.DeleteAll();
-		Escenas.conTienda = true;
-	}
+	public JuegoTests() { PlayerPrefs.DeleteAll(); }
 
 	internal static principal P { get { return Escenas.juego; } }
 
@@ -207,6 +203,7 @@ public class JuegoTests
 		Assert.False(Escenas.anuncios.banner);
 		Escenas.conTienda = false;
 		Lanzar();
+		Escenas.conTienda = true;
 		Escenas.Tocar("shop");
 		Escenas.Correr(0.5f);
 		Assert.Equal("The Store is not available\nCheck your internet connection", P.ui_error.text);
