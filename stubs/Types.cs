@@ -194,4 +194,5 @@ namespace UnityEngine
 		public string text = "";
 		public Vector2 pixelOffset;
 		public int fontSize;
-	}}
+	}
+}
