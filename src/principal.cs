@@ -81,15 +81,15 @@ public class principal : MonoBehaviour {
 			PlayerPrefs.SetInt("sonido",1);
 			PlayerPrefs.SetInt("noads",0);
 			
-			PlayerPrefs.SetString("tiempo", "" + System.DateTime.Now);
+			PlayerPrefs.SetString("tiempo", System.DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
 			PlayerPrefs.SetInt("rate", 0);
 			
 			for (int i=1; i<16; i++) PlayerPrefs.SetInt("prize" + i, 0);
 		}
 		
-		// Parsed with the current culture. The same culture was used to write it, so a change of
-		// device locale can break parsing.
-		tiempo = System.DateTime.Parse(PlayerPrefs.GetString("tiempo"));
+		// Written and parsed with the invariant culture, so a change of device locale cannot break
+		// it. A time that doesn't parse (one saved in another culture) leaves the refill due.
+		System.DateTime.TryParse(PlayerPrefs.GetString("tiempo"), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out tiempo);
 		tiempo = tiempo.AddHours(1);
 		brate = PlayerPrefs.GetInt("rate");
 		
@@ -239,7 +239,7 @@ public class principal : MonoBehaviour {
 				monedas += 5;
 				actualiza_textos();
 				tiempo = System.DateTime.Now;
-				PlayerPrefs.SetString("tiempo", "" + tiempo);
+				PlayerPrefs.SetString("tiempo", tiempo.ToString(System.Globalization.CultureInfo.InvariantCulture));
 				tiempo = tiempo.AddHours(4);
 				// The rating prompt opens on each refill until the player taps rate now.
 				if (brate == 0) StartCoroutine(abre_rate());

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -44,6 +45,16 @@ public class JuegoTests
 		Lanzar();
 		Assert.Equal(new[] { "100", "3", "50/300" }, Hud());
 		Assert.Equal(50 / 300f, P.ui_barra.localScale.z, 4);
+		// A time saved in one locale, a launch in another.
+		var antes = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			PlayerPrefs.SetString("tiempo", "12/31/2020 7:00:00 PM");
+			Lanzar();
+			Assert.False(Ve(P.ui_fade));
+		}
+		finally { CultureInfo.CurrentCulture = antes; }
 	}
 
 	[Fact]
@@ -131,7 +142,7 @@ public class JuegoTests
 		Pobre();
 		Lanzar();
 		Assert.Equal("15", P.ui_monedas.text);
-		Assert.True(System.DateTime.Parse(PlayerPrefs.GetString("tiempo")) > System.DateTime.Now.AddMinutes(-1));
+		Assert.True(System.DateTime.Parse(PlayerPrefs.GetString("tiempo"), CultureInfo.InvariantCulture) > System.DateTime.Now.AddMinutes(-1));
 		Assert.True(Ve(P.rate));
 	}
 
