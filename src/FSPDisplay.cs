@@ -19,7 +19,6 @@ public class FSPDisplay : MonoBehaviour
 		style.fontSize = h * 2 / 100;
         float msec = deltaTime * 1000.0f;
         float fps = 1.0f / deltaTime;
-		float triss = Time.deltaTime;			
 		
 		if (fps >= 10) {			
 			style.normal.textColor = new Color (1.0f, 0.92f, 0.016f, 1.0f);
@@ -33,7 +32,7 @@ public class FSPDisplay : MonoBehaviour
 		}
 		
 		// Hidden while frame time is zero, as when timeScale is 0.
-		if(triss == 0){
+		if(Time.deltaTime == 0){
 		style.normal.textColor = new Color (0.0f, 0.0f, 0.0f, 0.0f);
 		}
 		
