@@ -10,7 +10,7 @@ public void OnMouseUp () {
 		if (principal.monedas>0){
 		principal principalClass = (principal) mainc.GetComponent(typeof(principal));		
 		principalClass.mon_menos();
-		Instantiate(coin, transform.position - new Vector3(0,0,0), coin.transform.rotation);
+		Instantiate(coin, transform.position, coin.transform.rotation);
 		}
 		
 }

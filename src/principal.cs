@@ -93,7 +93,7 @@ public class principal : MonoBehaviour {
 		tiempo = tiempo.AddHours(1);
 		brate = PlayerPrefs.GetInt("rate");
 		
-		sonido = PlayerPrefs.GetInt("sonido") == 1 ? true : false;
+		sonido = PlayerPrefs.GetInt("sonido") == 1;
 		
 		monedas = PlayerPrefs.GetInt("coins");
 		level = PlayerPrefs.GetInt("level");
@@ -150,19 +150,17 @@ public class principal : MonoBehaviour {
 	
 	public void update_sonido() {
 		if (sonido == false) {
-			float a = 0.5f;
 			Color b = son_mat.color;
 			
-			b.a = a;
+			b.a = 0.5f;
 			
 			son_mat.color = b;
 			
 			AudioListener.volume = 0;
 		} else {
-			int a = 1;
 			Color b = son_mat.color;
 			
-			b.a = a;
+			b.a = 1;
 			
 			son_mat.color = b;
 			
@@ -296,7 +294,7 @@ public class principal : MonoBehaviour {
 		ui_score2.text = "Score: " + score;
 		
 		// Progress fraction from 0 to 1, used as the z scale of the bar.
-		float temp = (dev * 1f / next * 1f);
+		float temp = dev * 1f / next;
 		
 		Vector3 antes = ui_barra.transform.localScale;
 		antes.z = temp;
