@@ -42,8 +42,8 @@ public class principal : MonoBehaviour {
 	int level = 1;
 	int next = 100;
 	
-	float nextActionTime = 2f;
-	float nextActionTime2 = 0.5f;
+	float nextRefillCheck = 2f;
+	float nextBlinkTime = 0.5f;
 	public bool sonido = true;
 	
 	System.DateTime tiempo;
@@ -219,17 +219,17 @@ public class principal : MonoBehaviour {
 	
 	void FixedUpdate() {
 		
-		if (Time.time > nextActionTime2 && tutorial == 1) {
-			     nextActionTime2 += .5f;
-			// nextActionTime2 goes up by 0.5, so the "tap here" hint is shown and hidden in turns
+		if (Time.time > nextBlinkTime && tutorial == 1) {
+			     nextBlinkTime += .5f;
+			// nextBlinkTime goes up by 0.5, so the "tap here" hint is shown and hidden in turns
 			// every half second while the tutorial is active.
-			if (nextActionTime2 % 1 == 0) ui_taphere.active = false; else ui_taphere.active = true;
+			if (nextBlinkTime % 1 == 0) ui_taphere.active = false; else ui_taphere.active = true;
 		}
 		
 		// Coin refill only runs while the player has fewer than 25 coins, and it is checked every
 		// 2 seconds of game time.
-		if (Time.time > nextActionTime && monedas < 25) {
-			     nextActionTime += 2;
+		if (Time.time > nextRefillCheck && monedas < 25) {
+			     nextRefillCheck += 2;
 			System.DateTime ahora = System.DateTime.Now;
 			// tiempo is the next time a refill is allowed. It is stored as the time of the last
 			// refill, so Start adds 1 hour on load and each refill in play sets it 4 hours ahead.
@@ -413,8 +413,8 @@ public class principal : MonoBehaviour {
 	/// </summary>
 	public IEnumerator daleslot() {
 		
-		Transform temp2 = (Transform)Instantiate(brillo_azul, brillo_azul.transform.position, Quaternion.identity);
-		Destroy(temp2.gameObject, 1.5f);
+		Transform brillo = (Transform)Instantiate(brillo_azul, brillo_azul.transform.position, Quaternion.identity);
+		Destroy(brillo.gameObject, 1.5f);
 		
 		if (puedo_slot) {
 			puedo_slot = false;
