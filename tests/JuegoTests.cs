@@ -5,7 +5,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>One test a job of the game, through the example's scene building.</summary>
+/// <summary>One test for each thing the game does, through the example's scene building.</summary>
 public class JuegoTests
 {
 	public JuegoTests() { PlayerPrefs.DeleteAll(); }

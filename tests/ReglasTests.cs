@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static JuegoTests;
 
-/// <summary>The rules the jobs rest on, where no job test takes their path.</summary>
+/// <summary>The rules the game rests on, where no test in JuegoTests takes their path.</summary>
 public class ReglasTests
 {
 	public ReglasTests() { PlayerPrefs.DeleteAll(); }
