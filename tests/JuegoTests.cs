@@ -28,7 +28,7 @@ public class JuegoTests
 	internal static void Pobre()
 	{
 		PlayerPrefs.SetInt("coins", 10);
-		PlayerPrefs.SetString("tiempo", "" + System.DateTime.Now.AddHours(-2));
+		PlayerPrefs.SetString("tiempo", System.DateTime.Now.AddHours(-2).ToString(CultureInfo.InvariantCulture));
 	}
 
 	[Fact]

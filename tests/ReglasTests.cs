@@ -29,7 +29,7 @@ public class ReglasTests
 		{
 			PlayerPrefs.SetInt("coins", monedas);
 			PlayerPrefs.SetInt("rate", rate);
-			if (pasado) PlayerPrefs.SetString("tiempo", "" + System.DateTime.Now.AddHours(-2));
+			if (pasado) PlayerPrefs.SetString("tiempo", System.DateTime.Now.AddHours(-2).ToString(System.Globalization.CultureInfo.InvariantCulture));
 			Lanzar();
 			Escenas.Correr(2);
 			Assert.Equal(despues, P.ui_monedas.text);
